@@ -76,7 +76,7 @@ public class GoblinScript : MonoBehaviour
         Application.Quit();
     }
 
-    private void MoveRightDown() // Move Right
+    public void MoveRightDown() // Move Right
     {
         idle = false;
         btnInput = 1;
@@ -85,7 +85,7 @@ public class GoblinScript : MonoBehaviour
         StartCoroutine(Hop());
     }
 
-    private void MoveLeftDown() // Move Left
+    public void MoveLeftDown() // Move Left
     {
         idle = false;
         btnInput = -1;

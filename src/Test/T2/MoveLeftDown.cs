@@ -8,6 +8,7 @@ public class MoveLeftDown : MonoBehaviour, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        if (character.idle == true) character.MoveLeftDown();
     }
 
     // Start is called before the first frame update

@@ -8,6 +8,7 @@ public class MoveRightDown : MonoBehaviour, IPointerDownHandler
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        if (character.idle == true) character.MoveRightDown();
     }
     
     // Start is called before the first frame update
