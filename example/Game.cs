@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public class Game
 {
     public const float frameTime = 0.02f;
-    public static readonly string[] faceParts = { "RightEyeNeutral", "RightEyeAngry", "RightEyeShut", "RightEyeHalfShut",
+    static readonly string[] faceParts = { "RightEyeNeutral", "RightEyeAngry", "RightEyeShut", "RightEyeHalfShut",
         "LeftEyeNeutral", "LeftEyeAngry", "LeftEyeShut", "LeftEyeHalfShut", "MouthHappy", "MouthNeutral", "MouthOpen" };
     static readonly string[] animatorBools = { "isSkipping", "isJumping", "isEating", "magic", "DanceA", "DanceB" };
     const string usage = "commands: right, left, jump, exit, chicken, apple, carrot, magic, music, play, next, previous, "
