@@ -69,6 +69,14 @@ public class GameTests
     public void GoblinEatsLandedFoodOnly()
     {
         game.Run("chicken");
+        GameObject.FindGameObjectsWithTag("Chicken")[0].transform.position = Goblin.position + Vector3.right;
+        game.Run("wait 0.1");
+        game.Run("right");
+        game.Run("wait 2.5");
+        Assert.Equal(0, Game.Count("Chicken"));
+        Assert.Equal(0, Goblin.position.x);
+
+        game.Run("chicken");
         game.Run("wait 3");
         var chicken = GameObject.FindGameObjectsWithTag("Chicken")[0];
         var eating = false;

@@ -163,6 +163,7 @@ public class GoblinScript : MonoBehaviour
         }
         if (canEat == true)
         {
+            idle = false;
             canMove = false;
             canEat = false;
             MoodDetermined();
