@@ -173,34 +173,34 @@ public class AudioScript : MonoBehaviour
 
         if (goblinX >= musicBox.transform.position.x - 10 && goblinX <= musicBox.transform.position.x + 10 && musicBox.transform.position.y < -1.7 && musicBoxActive == true)
         {
-            Vector3 _playButton = musicBox.transform.position;
-            Vector3 endButton = musicBox.transform.position;
-            Vector3 frontButton = musicBox.transform.position;
+            Vector3 playPosition = musicBox.transform.position;
+            Vector3 nextPosition = musicBox.transform.position;
+            Vector3 previousPosition = musicBox.transform.position;
 
-            _playButton.y += 2.5f;
-            endButton.y += 2.5f;
-            frontButton.y += 2.5f;
+            playPosition.y += 2.5f;
+            nextPosition.y += 2.5f;
+            previousPosition.y += 2.5f;
 
-            endButton.x += 2.2f;
-            frontButton.x -= 2.2f;
+            nextPosition.x += 2.2f;
+            previousPosition.x -= 2.2f;
 
-            playButton.transform.position = _playButton;
-            nextButton.transform.position = endButton;
-            previousButton.transform.position = frontButton;
+            playButton.transform.position = playPosition;
+            nextButton.transform.position = nextPosition;
+            previousButton.transform.position = previousPosition;
         }
         else
         {
-            Vector3 _playButton = playButton.transform.position;
-            Vector3 endButton = nextButton.transform.position;
-            Vector3 frontButton = previousButton.transform.position;
+            Vector3 playPosition = playButton.transform.position;
+            Vector3 nextPosition = nextButton.transform.position;
+            Vector3 previousPosition = previousButton.transform.position;
 
-            _playButton.y = 15.0f;
-            endButton.y = 15.0f;
-            frontButton.y = 15.0f;
+            playPosition.y = 15.0f;
+            nextPosition.y = 15.0f;
+            previousPosition.y = 15.0f;
 
-            playButton.transform.position = _playButton;
-            nextButton.transform.position = endButton;
-            previousButton.transform.position = frontButton;
+            playButton.transform.position = playPosition;
+            nextButton.transform.position = nextPosition;
+            previousButton.transform.position = previousPosition;
         }
     }
 
