@@ -39,9 +39,9 @@ public class ItemHandler : MonoBehaviour
             doTen = true;
         }
 
-        int intSpawner = Random.Range(-30, 30);
+        int spawnerX = Random.Range(-30, 30);
 
-        foodSpawner.transform.position = new Vector3(intSpawner, 14.0f, 0.0f);
+        foodSpawner.transform.position = new Vector3(spawnerX, 14.0f, 0.0f);
 
         if (Input.GetKeyDown(KeyCode.F))
         {
